@@ -5,6 +5,9 @@ using System.Text.RegularExpressions;
 
 namespace Dormedor.Extensions.Data
 {
+    /// <summary>
+    /// One field definition from an extension; persisted as a Field element in the definition file.
+    /// </summary>
     [DataContract]
     public class ExtensionConfigurationField
     {
@@ -43,6 +46,9 @@ namespace Dormedor.Extensions.Data
         [DataMember]
         public bool MultipleValue { get; set; }
 
+        /// <summary>
+        /// Just for options types, key/value pairs - dropdown or radio buttons etc.
+        /// </summary>
         [DataMember]
         public List<KeyValuePair<string, string>> Options 
         {

@@ -5,13 +5,19 @@ namespace Dormedor.Extensions.Response
 {
     /// <summary>
     /// ExtensionServiceResponse :   response datacontract for the call: METHODCALL/GetExtensionsDefinitions().
+    /// Response definition
+    /// to be returned from the service to
+    /// the UI extensions, with an entire
+    /// extensions definition to be configured
+    /// on a client.
     /// </summary>
+    [DataContract]
     public class ExtensionServiceResponse : ServiceResponse
     {
 
         #region Public Properties
         /// <summary>
-        /// Extension definition
+        /// Extension defintiion to configure on the UI.
         /// </summary>
         /// <fieldType>Property</fieldType>
         /// <returns>ExtensionConfiguration</returns>
