@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Web;
 using Dormedor.Extensions.Data;
 using Dormedor.Extensions.Persisetence;
 using Dormedor.Extensions.Services;
@@ -106,6 +109,30 @@ namespace Dormedor.Extensions.Tests
             Assert.True(onlyAdmin.Exists);
             Assert.Empty(onlyAdmin.Fields);
             Assert.Equal("Color", onlyAdmin.AdminFields.Single().Name);
+
+            // With the request cache on, in an application domain set up as a web host's (Mono's cache reads the web
+            // configuration): once the admin file drops its Color override, the cached user file still gives the editor's Color.
+            AppDomain web = AppDomain.CreateDomain("web", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                web.SetData(".appPath", Path.GetFullPath(".") + "/");
+                web.SetData(".appVPath", "/");
+                web.DoCallBack(RetrieveUserValuesAfterTheAdminFileChanges);
+                Assert.Equal("Color,Size", web.GetData("fields"));
+            }
+            finally { AppDomain.Unload(web); }
+        }
+
+        private static void RetrieveUserValuesAfterTheAdminFileChanges()
+        {
+            Assert.True(Directory.Exists(DataRoot)); // reads the settings before the web context takes the config system over
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(TextWriter.Null));
+            ExtensionConfigurationValues values = Persistence.Retriever.RetrieveUserValues("news", Editor);
+            Persistence.Persister.PersistUserSettings("news", Admin, new[] { Value("Width", true, "1") });
+            // Until the admin file's change has evicted its cache entry.
+            for (int i = 0; i < 100 && values.AdminFields.Any(v => v.Name == "Color"); i++, Thread.Sleep(100))
+                values = Persistence.Retriever.RetrieveUserValues("news", Editor);
+            AppDomain.CurrentDomain.SetData("fields", string.Join(",", values.Fields.Select(v => v.Name)));
         }
 
         [Fact]

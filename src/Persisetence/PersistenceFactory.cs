@@ -39,7 +39,10 @@ namespace Dormedor.Extensions.Persisetence
         {
             get
             {
-                if (m_Instance == null) m_Instance = new PersistenceFactory();
+                lock (PersistenceLock)
+                {
+                    if (m_Instance == null) m_Instance = new PersistenceFactory();
+                }
                 return m_Instance;
             }
         }
@@ -48,7 +51,7 @@ namespace Dormedor.Extensions.Persisetence
         {
             get
             {
-                if (m_Retriever.Value != null) return m_Retriever.Value; 
+                if (m_Retriever != null && m_Retriever.Value != null) return m_Retriever.Value; 
                 else throw new PersistencePartNotInitializedException(typeof(IExtensionsRetriever));
             }
         }
@@ -57,7 +60,7 @@ namespace Dormedor.Extensions.Persisetence
         {
             get
             {
-                if (m_Persister.Value != null) return m_Persister.Value;
+                if (m_Persister != null && m_Persister.Value != null) return m_Persister.Value;
                 else throw new PersistencePartNotInitializedException(typeof(IExtensionsPersister));
             }
         }

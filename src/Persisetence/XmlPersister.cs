@@ -59,7 +59,7 @@ namespace Dormedor.Extensions.Persisetence
                     }
                 }
             }
-            else throw new ArgumentNullException("Extension name for values is null!", "name");
+            else throw new ArgumentNullException("name", "Extension name for values is null!");
         }
 
         private bool ContainsAdminFields(IEnumerable<ExtensionConfigurationFieldValue> fieldValues)

@@ -60,10 +60,11 @@ namespace Dormedor.Extensions.Persisetence
                 // Duplicates must be removed before caching, or the cached object would carry the
                 // conflicting normal fields too.
                 RemoveDuplicates(extValues);
-                // This stores the merged result under the user file's key with the admin flag. The
-                // inner call stores its per-file result under the same path with the flag false,
-                // so the two entries only collide for a non-admin user.
-                CacheConfigurationObject(extValues, valuesFile, user.IsAdmin);
+                // This stores a copy of the merged result under the user file's key with the admin
+                // flag, so the caller's changes to the result stay out of the cache. The inner call
+                // stores its per-file result under the same path with the flag false, so the two
+                // entries only collide for a non-admin user.
+                CacheConfigurationObject(Copy(extValues), valuesFile, user.IsAdmin);
 
             }
 
@@ -285,7 +286,29 @@ namespace Dormedor.Extensions.Persisetence
                 }
             }
 
-            return extValues;
+            // A copy, so merging into it leaves the cached per-file object as the file holds it.
+            return Copy(extValues);
+        }
+
+        private static ExtensionConfigurationValues Copy(ExtensionConfigurationValues source)
+        {
+            Func<ExtensionConfigurationFieldValue, ExtensionConfigurationFieldValue> copyField = f => new ExtensionConfigurationFieldValue()
+            {
+                Id = f.Id,
+                Name = f.Name,
+                AdminOnly = f.AdminOnly,
+                Type = f.Type,
+                Values = new List<string>(f.Values)
+            };
+
+            return new ExtensionConfigurationValues()
+            {
+                Name = source.Name,
+                User = source.User,
+                Exists = source.Exists,
+                Fields = source.Fields.Select(copyField).ToList(),
+                AdminFields = source.AdminFields.Select(copyField).ToList()
+            };
         }
 
         private ExtensionConfigurationFieldValue CreateFieldValue(XElement def)
