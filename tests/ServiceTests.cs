@@ -142,7 +142,7 @@ namespace Dormedor.Extensions.Tests
             var response = m_Service.SaveUserValues(extensions);
             Assert.False(response.Success);
             Assert.Equal(2, response.NumberOfFailed);
-            Assert.Equal("Not all extensions values stored successfully", response.Message);
+            Assert.Equal("Failed to retrieve user information from Tridion", response.Message);
 
             string adminFile = Path.Combine(DataRoot, "news", "news_admin_values.xml");
             var values = new[] { Value("Size", false, "big"), Value("Color", true, "red") };

@@ -190,7 +190,7 @@ namespace Dormedor.Extensions.Services
             }
 
             response.Success = extensionsValues.Count() == successfulSave;
-            response.Message = response.Success ? "Successfully saved values" : "Not all extensions values stored successfully";
+            if (!response.IsError) response.Message = response.Success ? "Successfully saved values" : "Not all extensions values stored successfully";
             response.NumberOfFailed = extensionsValues.Count() - successfulSave;
 
             return response;
