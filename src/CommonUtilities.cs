@@ -90,9 +90,8 @@ namespace Dormedor.Extensions
         public static XPathDocument SerializeDataContractAsXml(object source)
         {
             Type t = source.GetType();
-            // The root element is named after the runtime type, in the same namespace as
-            // Constants.DATA_NAMESPACE.
-            DataContractSerializer dcs = new DataContractSerializer(t, t.Name, "http://www.tridion.com/dormedor/data");
+            // The root element is named after the runtime type.
+            DataContractSerializer dcs = new DataContractSerializer(t, t.Name, Constants.DATA_NAMESPACE);
             using (MemoryStream stream = new MemoryStream())
             {
                 dcs.WriteObject(stream, source);
@@ -111,7 +110,7 @@ namespace Dormedor.Extensions
         public static string SerializeDataContractAsString(object source)
         {
             Type t = source.GetType();
-            DataContractSerializer dcs = new DataContractSerializer(t, t.Name, "http://www.tridion.com/dormedor/data");
+            DataContractSerializer dcs = new DataContractSerializer(t, t.Name, Constants.DATA_NAMESPACE);
             StringBuilder sb = new StringBuilder();
             using (XmlWriter xWriter = XmlWriter.Create(sb))
             {

@@ -3,7 +3,7 @@ namespace Dormedor.Extensions
     public static class Constants
     {
         /// <summary>
-        /// Same namespace as the one used for data contract serialization in CommonUtilities.
+        /// Namespace of the data contract serialization in CommonUtilities.
         /// </summary>
         public const string DATA_NAMESPACE = "http://www.tridion.com/dormedor/data";
         /// <summary>

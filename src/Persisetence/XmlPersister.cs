@@ -32,7 +32,7 @@ namespace Dormedor.Extensions.Persisetence
                     CreateSaveFolder(saveFolder);
                     // The user's FileNameId becomes part of the file name, so the combined path is
                     // checked against the data root again before writing.
-                    string userSaveFileName = Path.Combine(saveFolder, String.Format("{0}_{1}_values.xml", name, user.FileNameId));
+                    string userSaveFileName = Path.Combine(saveFolder, String.Format(Constants.STORE_USER_VALUE_PATTERN, name, user.FileNameId));
                     EnsureWithinDataRoot(userSaveFileName);
                     Logger.Debug(this, "[PersistUserSettings]: will save user '{0}' values for extension: '{1}', to: '{2}'", user.Name, name, userSaveFileName);
                     // Passing false keeps only the non-admin values; admin values never land in a
@@ -49,7 +49,7 @@ namespace Dormedor.Extensions.Persisetence
                         lock (PersistenceFactory.PersistenceLock)
                         {
                             CreateSaveFolder(saveFolder);
-                            string adminFile = Path.Combine(saveFolder, String.Format("{0}_admin_values.xml", name));
+                            string adminFile = Path.Combine(saveFolder, String.Format(Constants.STORE_ADMIN_VALUE_PATTERN, name));
                             EnsureWithinDataRoot(adminFile);
                             Logger.Debug(this, "[PersistUserSettings]: will save Admin values for extension: '{0}', to: '{1}'", name, adminFile);
                             // Passing true keeps only AdminOnly values, so one shared file per
@@ -108,7 +108,7 @@ namespace Dormedor.Extensions.Persisetence
             {
                 CreateSaveFolder(saveFolder);
 
-                string saveTo = Path.Combine(saveFolder, String.Format("{0}_definition.xml", name));
+                string saveTo = Path.Combine(saveFolder, String.Format(Constants.STORE_DEF_PATTERN, name));
                 EnsureWithinDataRoot(saveTo);
 
                 Logger.Debug(this, "[PersistExtensionDefinition]: will save definition for '{0}' to: '{1}'", name, saveTo);

@@ -32,13 +32,13 @@ namespace Dormedor.Extensions.Persisetence
 
             // The user file is keyed by the item id from the user's URI. For add-on "news" and
             // user id 12 this gives "news_12_values.xml".
-            string valuesFile = Path.Combine(extensionDir, string.Format("{0}_{1}_values.xml", name, user.FileNameId));
+            string valuesFile = Path.Combine(extensionDir, string.Format(Constants.STORE_USER_VALUE_PATTERN, name, user.FileNameId));
 
             Logger.Debug(this, "[RetrieveUserValues]: will attempt to load values for user: '{0}' from: '{1}'", user.Name, valuesFile);
 
             ExtensionConfigurationValues extValues = RetrieveUserValues(valuesFile, name, user);
 
-            string adminFile = Path.Combine(extensionDir, string.Format("{0}_admin_values.xml", name));
+            string adminFile = Path.Combine(extensionDir, string.Format(Constants.STORE_ADMIN_VALUE_PATTERN, name));
 
             Logger.Debug(this, "[RetrieveUserValues]: will attempt to load admin values for user: '{0}' from: '{1}'", user.Name, adminFile);
 
@@ -80,7 +80,7 @@ namespace Dormedor.Extensions.Persisetence
         {
             string extensionDir = Path.Combine((string)Config.Application.DataRoot, name);
 
-            string definitionFile = Path.Combine(extensionDir, string.Format("{0}_definition.xml", name));
+            string definitionFile = Path.Combine(extensionDir, string.Format(Constants.STORE_DEF_PATTERN, name));
 
             //First we try to retrieve the definition from cache
             ExtensionConfiguration configuration = GetCachedItem<ExtensionConfiguration>(definitionFile, user.IsAdmin);

@@ -41,7 +41,7 @@ namespace Dormedor.Extensions.Security
             HttpSessionState session = HttpContext.Current.Session;
             if (session != null)
             {
-                session[string.Format("session_user_info_{0}", user.Name)] = user;
+                session[string.Format(Constants.CACHED_USER_KEY, user.Name)] = user;
             }
         }
 
@@ -50,7 +50,7 @@ namespace Dormedor.Extensions.Security
             HttpSessionState session = HttpContext.Current.Session;
             if (session != null)
             {
-                return session[string.Format("session_user_info_{0}", userName)] as Dormedor.Extensions.Data.User;
+                return session[string.Format(Constants.CACHED_USER_KEY, userName)] as Dormedor.Extensions.Data.User;
             }
             return null;
         }
