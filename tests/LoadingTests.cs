@@ -1,6 +1,6 @@
 using System.IO;
 using Dormedor.Extensions.Data;
-using Dormedor.Extensions.Persisetence;
+using Dormedor.Extensions.Persistence;
 using Xunit;
 
 namespace Dormedor.Extensions.Tests

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Web;
 using Dormedor.Extensions.Data;
-using Dormedor.Extensions.Persisetence;
+using Dormedor.Extensions.Persistence;
 using Dormedor.Extensions.Services;
 using Xunit;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 using Dormedor.Extensions.Data;
-using Dormedor.Extensions.Persisetence;
+using Dormedor.Extensions.Persistence;
 using Dormedor.Extensions.Response;
 using Dormedor.Extensions.Security;
 

@@ -1,6 +1,6 @@
 using System;
 
-namespace Dormedor.Extensions.Persisetence
+namespace Dormedor.Extensions.Persistence
 {
     /// <summary>
     /// Exception when caller fails to invoke Initialize method on persistence part when it should have

@@ -9,7 +9,7 @@ using System.Xml.Serialization;
 
 using Dormedor.Extensions.Data;
 
-namespace Dormedor.Extensions.Persisetence
+namespace Dormedor.Extensions.Persistence
 {
     public class XmlPersister : IExtensionsPersister
     {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Dormedor.Extensions.Data;
 
-namespace Dormedor.Extensions.Persisetence
+namespace Dormedor.Extensions.Persistence
 {
     /// <summary>
     /// InheritedExport makes MEF export every implementing class under this contract without

@@ -11,7 +11,7 @@ using Tridion;
 using Dormedor.Extensions.Configuration;
 using Dormedor.Extensions.Data;
 
-namespace Dormedor.Extensions.Persisetence
+namespace Dormedor.Extensions.Persistence
 {
     /// <summary>
     /// Reads add-on definitions and values from XML files under the configured data root, one

@@ -3,7 +3,7 @@ using System.Reflection;
 
 using System.ComponentModel.Composition;
 using System;
-namespace Dormedor.Extensions.Persisetence
+namespace Dormedor.Extensions.Persistence
 {
     public sealed class PersistenceFactory
     {
