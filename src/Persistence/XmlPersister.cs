@@ -151,7 +151,7 @@ namespace Dormedor.Extensions.Persistence
         {
             // The extension name is used as a folder name under DataRoot, so a name holding path
             // segments is rejected by the check that follows.
-            string saveFolder = Path.Combine((string)Configuration.Config.Application.DataRoot, name);
+            string saveFolder = Path.Combine(Configuration.Config.Application.DataRoot, name);
             EnsureWithinDataRoot(saveFolder);
             return saveFolder;
         }
@@ -163,7 +163,7 @@ namespace Dormedor.Extensions.Persistence
         /// </summary>
         private void EnsureWithinDataRoot(string path)
         {
-            string dataRoot = (string)Configuration.Config.Application.DataRoot;
+            string dataRoot = Configuration.Config.Application.DataRoot;
             string root = Path.GetFullPath(String.IsNullOrEmpty(dataRoot) ? "." : dataRoot)
                 .TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
             string fullPath = Path.GetFullPath(path);

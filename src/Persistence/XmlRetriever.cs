@@ -28,7 +28,7 @@ namespace Dormedor.Extensions.Persistence
         /// </summary>
         public ExtensionConfigurationValues RetrieveUserValues(string name, User user)
         {
-            string extensionDir = Path.Combine((string)Config.Application.DataRoot, name);
+            string extensionDir = Path.Combine(Config.Application.DataRoot, name);
 
             // The user file is keyed by the item id from the user's URI. For add-on "news" and
             // user id 12 this gives "news_12_values.xml".
@@ -78,7 +78,7 @@ namespace Dormedor.Extensions.Persistence
         /// </summary>
         public ExtensionConfiguration RetrieveExtensionDefinition(string name, User user)
         {
-            string extensionDir = Path.Combine((string)Config.Application.DataRoot, name);
+            string extensionDir = Path.Combine(Config.Application.DataRoot, name);
 
             string definitionFile = Path.Combine(extensionDir, string.Format(Constants.STORE_DEF_PATTERN, name));
 
